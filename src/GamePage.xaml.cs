@@ -289,6 +289,12 @@ namespace FruitMemory2.Assets.Images
             return imageFrame;
         }
 
+        // Reuses fruit n's frame, so the same element comes back each time that fruit is shown.
+        private UIElement createImage(int iImageNum)
+        {
+            return imageArr[iImageNum - 1];
+        }
+
         private void home_Click(object sender, RoutedEventArgs e)
         {
             NavigationService.Navigate(new Uri("/MainPage.xaml", UriKind.RelativeOrAbsolute));
