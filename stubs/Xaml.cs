@@ -43,14 +43,9 @@ namespace Phone
             foreach (var child in element.Elements())
             {
                 // <Owner.Property> holds the property's items; any other child is the content.
-                var name = child.Name.LocalName.Split('.');
-                if (name.Length == 2)
-                {
-                    foreach (var item in child.Elements())
-                        Add(target, name[1], Build(item, null, root));
-                }
-                else
-                    Add(target, new[] { "Children", "KeyFrames", "Content" }.First(n => type.GetProperty(n) != null), Build(child, null, root));
+                var property = child.Name.LocalName.Split('.').ElementAtOrDefault(1);
+                foreach (var item in property == null ? new[] { child } : child.Elements())
+                    Add(target, property ?? new[] { "Children", "KeyFrames", "Content" }.First(n => type.GetProperty(n) != null), Build(item, null, root));
             }
             return target;
         }
@@ -68,8 +63,6 @@ namespace Phone
         {
             if (type == typeof(TimeSpan))
                 return TimeSpan.Parse(text, CultureInfo.InvariantCulture);
-            if (type.IsEnum)
-                return Enum.Parse(type, text);
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
     }
