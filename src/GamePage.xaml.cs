@@ -371,7 +371,7 @@ namespace FruitMemory2.Assets.Images
                 Tick.Opacity = 1; Storyboard.SetTarget(blinkAnswer, Tick);
                 // For example, Medium with a 4-fruit sequence and a streak of 2 scores 40 + 20 +
                 // 10 = 70. The streak is read before it is raised.
-                textScore.Text = "" + (Int16.Parse(textScore.Text) + (10 * optionsInQ) + (iCorrectSequence * 10) + levelBonus);
+                textScore.Text = "" + (Int32.Parse(textScore.Text) + (10 * optionsInQ) + (iCorrectSequence * 10) + levelBonus);
 				iCorrectSequence++;
 			}
 			else

@@ -28,9 +28,7 @@ namespace FruitMemory2
             if (NavigationContext.QueryString.TryGetValue("Score", out sScore) && NavigationContext.QueryString.TryGetValue("Level", out level))
             {
                 textScoreValue.Text = sScore;
-                // Int16.Parse limits the score to 32767. Scores above that throw an exception
-                // here.
-                int iScore = Int16.Parse(sScore);
+                int iScore = Int32.Parse(sScore);
                 // The medal thresholds rise with the level. Any level other than Easy or Medium is
                 // judged as Expert.
                 if (level.Equals("Easy"))
