@@ -344,6 +344,10 @@ namespace FruitMemory2.Assets.Images
         protected override void OnNavigatedFrom(NavigationEventArgs e)
         {
             base.OnNavigatedFrom(e);
+            // Left running, the storyboards would start the answer clock again on a page that is gone.
+            myStoryboard.Stop();
+            sbAnsOptions.Stop();
+            blinkAnswer.Stop();
             resetVars();
             textTimeLeft.Text = "00:30";
         }
