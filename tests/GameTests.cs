@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using FruitMemory2.Assets.Images;
+using Microsoft.Phone.Shell;
 using Phone;
 using Xunit;
 
@@ -48,6 +49,11 @@ namespace FruitMemory2.Tests
             var game = device.Frame.Content;
             var column = Array.IndexOf(Field<int[]>(game, "arrStatus"), Field<int[]>(game, "imageNumArr")[Field<int>(game, "iCorrectQ")]);
             device.Tap(((Grid)Named(device, "FruitSelector")).Children[right ? column : (column + 1) % 6]);
+        }
+
+        static void Home(Device device)
+        {
+            device.Tap(((Panel)Named(device, "LayoutRoot")).Children.OfType<Button>().Single());
         }
 
         [Fact]
@@ -160,6 +166,29 @@ namespace FruitMemory2.Tests
             Assert.Equal("40020", Text(device, "textScore"));
             device.Frame.Navigate(new Uri("/ResultPage.xaml?Level=Easy&Score=40020", UriKind.Relative));
             Assert.Contains("ellipseResult GoldMedal.png", device.Screen());
+        }
+
+        [Fact]
+        public void HomeFromTheGameAndTheResultsOpensTheMenu()
+        {
+            var device = Start("rect11");
+            Home(device);
+            Wait(device, 40);
+            Assert.IsType<MainPage>(device.Frame.Content);
+            device.Frame.Navigate(new Uri("/ResultPage.xaml?Level=Easy&Score=0", UriKind.Relative));
+            Home(device);
+            Assert.IsType<MainPage>(device.Frame.Content);
+        }
+
+        [Fact]
+        public void BackOnTheMenuAfterAGameClosesTheApp()
+        {
+            var device = Start("rect11");
+            Home(device);
+            var closed = false;
+            PhoneApplicationService.Current.Closing += (sender, e) => closed = true;
+            Assert.False(device.Back());
+            Assert.True(closed);
         }
     }
 }
