@@ -1,6 +1,5 @@
-// Stands in for Windows Phone's timing: its storyboards and animations (System.Windows.Media.Animation)
-// and DispatcherTimer (System.Windows.Threading), all on one clock that moves only when Advance is
-// called. Animations change no values: they only take time.
+// Stands in for Windows Phone's storyboards and DispatcherTimer, all on one clock that moves only when
+// Advance is called. Animations change no values: they only take time.
 using System;
 using System.Collections.Generic;
 using System.Linq;

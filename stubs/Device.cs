@@ -1,6 +1,5 @@
-// Stands in for the Windows Phone device that starts the app: it creates the app's Application,
-// raises Launching, opens the manifest's start page, shows the current page as text, taps, presses
-// Back and hands the app's exceptions to its UnhandledException. Program runs it on the console.
+// Stands in for the phone that starts the app: it launches it, opens the manifest's start page, shows
+// the page as text, taps and presses Back. Program runs it on the console.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,6 +1,5 @@
-// Stands in for Windows Phone's navigation and lifetime (System.Windows.Navigation,
-// Microsoft.Phone.Controls, Microsoft.Phone.Shell): the frame finds a page's XAML in the app's
-// assembly, creates its class, keeps the back stack and raises the events; nothing is drawn.
+// Stands in for Windows Phone's navigation, pages and app lifetime: the frame creates the class that a
+// page's embedded XAML names, keeps the back stack and raises the events.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

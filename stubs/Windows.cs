@@ -1,6 +1,5 @@
-// Stands in for Windows Phone's Silverlight runtime: the application, the elements, controls, shapes,
-// brushes and gestures that the app uses (System.Windows and its .Controls, .Shapes, .Input, .Media,
-// .Media.Imaging, .Interop). They hold state and raise events; nothing is drawn.
+// Stands in for Windows Phone's Silverlight application, elements, controls and brushes: they hold
+// state and raise events; nothing is drawn.
 using System.Collections.Generic;
 using System.Windows.Interop;
 using System.Windows.Media;

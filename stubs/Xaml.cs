@@ -1,5 +1,4 @@
-// Stands in for Silverlight's XAML reader behind Application.LoadComponent: builds the tree of a
-// component's embedded XAML by reflection, with the stand-in's types found by their names.
+// Stands in for Silverlight's XAML reader behind Application.LoadComponent: builds the tree by reflection.
 using System;
 using System.Collections;
 using System.Globalization;

@@ -23,25 +23,13 @@ namespace FruitMemory2.Tests
             return device;
         }
 
-        static object Named(Device device, string name)
-        {
-            return ((FrameworkElement)device.Frame.Content).FindName(name);
-        }
+        static object Named(Device device, string name) => ((FrameworkElement)device.Frame.Content).FindName(name);
 
-        static string Text(Device device, string name)
-        {
-            return ((TextBlock)Named(device, name)).Text;
-        }
+        static string Text(Device device, string name) => ((TextBlock)Named(device, name)).Text;
 
-        static T Field<T>(object page, string name)
-        {
-            return (T)page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
-        }
+        static T Field<T>(object page, string name) => (T)page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
 
-        static void Wait(Device device, double seconds)
-        {
-            device.Advance(TimeSpan.FromSeconds(seconds));
-        }
+        static void Wait(Device device, double seconds) => device.Advance(TimeSpan.FromSeconds(seconds));
 
         // Taps the asked fruit among the waiting choices, or the choice beside it.
         static void Choose(Device device, bool right)
@@ -51,10 +39,7 @@ namespace FruitMemory2.Tests
             device.Tap(((Grid)Named(device, "FruitSelector")).Children[right ? column : (column + 1) % 6]);
         }
 
-        static void Home(Device device)
-        {
-            device.Tap(((Panel)Named(device, "LayoutRoot")).Children.OfType<Button>().Single());
-        }
+        static void Home(Device device) => device.Tap(((Panel)Named(device, "LayoutRoot")).Children.OfType<Button>().Single());
 
         [Fact]
         public void StartsOnTheMenuWithTheFrameAsRootVisual()
