@@ -344,7 +344,12 @@ namespace FruitMemory2.Assets.Images
         protected override void OnNavigatedFrom(NavigationEventArgs e)
         {
             base.OnNavigatedFrom(e);
-            // Left running, the storyboards would start the answer clock again on a page that is gone.
+            // Left running, the storyboards would start the answer clock again on a page that is gone,
+            // and the timer would tick on beside the new one that a return makes.
+            if (dt != null)
+            {
+                dt.Stop();
+            }
             myStoryboard.Stop();
             sbAnsOptions.Stop();
             blinkAnswer.Stop();

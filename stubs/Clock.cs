@@ -56,6 +56,8 @@ namespace System.Windows.Threading
             next = Phone.Clock.Schedule(Interval, Fire);
         }
 
+        public void Stop() => Phone.Clock.Cancel(next);
+
         void Fire()
         {
             next = Phone.Clock.Schedule(Interval, Fire);

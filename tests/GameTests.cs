@@ -103,6 +103,9 @@ namespace FruitMemory2.Tests
         public void TheAnswerClockRunsWhileTheChoicesWaitThenOpensTheResults()
         {
             var device = Start("rect11");
+            // Leaving the game and coming back to it must not start a second clock.
+            device.Frame.Navigate(new Uri("/ResultPage.xaml?Level=Easy&Score=0", UriKind.Relative));
+            device.Back();
             Wait(device, 2.5);
             Choose(device, true);
             Wait(device, 3.4);
