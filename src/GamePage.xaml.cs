@@ -48,6 +48,8 @@ namespace FruitMemory2.Assets.Images
         bool bTickerOn;
         int iTickerCount;
         DispatcherTimer dt;
+        // One generator for the question, the choices and their shuffle, so they don't share a seed.
+        System.Random rnd = new System.Random();
 
         // Constructor
         public GamePage()
@@ -103,7 +105,7 @@ namespace FruitMemory2.Assets.Images
 		{
 			// Picks a position from 0 to optionsInQ-1. Only positions that were actually shown can
 			// be asked.
-			iCorrectQ = new System.Random().Next(optionsInQ);
+			iCorrectQ = rnd.Next(optionsInQ);
 			// update textQ
 			textQ.Text = "Select " + numberText[iCorrectQ] + " fruit";
 		}
@@ -128,7 +130,6 @@ namespace FruitMemory2.Assets.Images
                     i++;
                 }
             }
-            System.Random rnd = new System.Random();
             int numRandomRemaining;
             while (i < 6)
             {
@@ -148,10 +149,9 @@ namespace FruitMemory2.Assets.Images
 
         private int[] shuffleArray(int[] arr)
         {
-            System.Random rand = new System.Random();
             for (int i = 0; i < arr.Length; i++)
             {
-                swap(arr, i, rand.Next(arr.Length));
+                swap(arr, i, rnd.Next(arr.Length));
             }
             return arr;
         }
