@@ -48,7 +48,7 @@ namespace FruitMemory2.Assets.Images
         bool bTickerOn;
         int iTickerCount;
         DispatcherTimer dt;
-        // One generator for the question, the choices and their shuffle, so they don't share a seed.
+        // One generator for every draw, so the question, the choices and their shuffle don't share a seed.
         System.Random rnd = new System.Random();
 
         // Constructor
@@ -222,7 +222,6 @@ namespace FruitMemory2.Assets.Images
             if (iCurrentOption < optionsInQ)
             {
                 // create a random number
-                System.Random rnd = new System.Random();
                 int num = rnd.Next(20) + 1;
                 UIElement Img = createImage(num);
 
