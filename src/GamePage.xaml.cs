@@ -248,7 +248,7 @@ namespace FruitMemory2.Assets.Images
 
         private void displayStatus()
         {
-            int[] arrStatusIntegerArr = getStatusImages();
+            getStatusImages();
             // Step 1: create 6 status images
             sbAnsOptions.Stop();
             for (int i = 0; i < arrStatus.Length; i++)
