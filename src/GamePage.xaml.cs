@@ -131,7 +131,7 @@ namespace FruitMemory2.Assets.Images
                 }
             }
             int numRandomRemaining;
-            while (i < 6)
+            while (i < arrStatus.Length)
             {
                 // Random fill uses fruit numbers 1 to 20. With only six slots the loop always
                 // finds an unused one.
@@ -164,12 +164,12 @@ namespace FruitMemory2.Assets.Images
         }
         private void initImages()
         {
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < imageArr.Length; i++)
             {
                 // Fruit n is stored at index n-1, so lookups subtract one from the fruit number.
                 imageArr[i] = createBaseImage(i + 1) as Border;
             }
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < imageStatusArr.Length; i++)
             {
                 imageStatusArr[i] = createBaseImage(i + 1) as Border;
             }
