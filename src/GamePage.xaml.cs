@@ -49,7 +49,7 @@ namespace FruitMemory2.Assets.Images
         int iTickerCount;
         DispatcherTimer dt;
         // One generator for every draw, so the question, the choices and their shuffle don't share a seed.
-        System.Random rnd = new System.Random();
+        Random rnd = new Random();
 
         // Constructor
         public GamePage()
@@ -267,7 +267,7 @@ namespace FruitMemory2.Assets.Images
             sbAnsOptions.Begin();
         }
 
-        private System.Windows.UIElement createBaseImage(int iImageNum)
+        private UIElement createBaseImage(int iImageNum)
         {
             var imageFrame = new Border()
             {
@@ -362,7 +362,7 @@ namespace FruitMemory2.Assets.Images
             createImageAnim();
         }
 
-        private void Image_Tap(object sender, System.Windows.Input.GestureEventArgs e)
+        private void Image_Tap(object sender, GestureEventArgs e)
         {
             // Tap handlers are removed from all six choices first, so only one answer counts per
             // question.
